@@ -112,7 +112,7 @@ namespace Lanreren
 			{
 				logger = new LoggerProxy();
 				InternalDatabase.Init(
-					Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\Resources\\internal_database.dat",
+					Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "Resources", "internal_database.dat"),
 					logger);
 				Logger.LogMessage(LoggerMessageType.Debug, @"Internal database loaded from file Resources\internal_database.dat.");
 			}

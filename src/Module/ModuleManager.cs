@@ -56,7 +56,7 @@ namespace Lanreren
 
 		private static ModuleBase LoadModuleObject(string directory, string dllFile)
 		{
-			Assembly asm = Assembly.LoadFrom(directory + "\\" + dllFile);
+			Assembly asm = Assembly.LoadFrom(Path.Combine(directory, dllFile));
 			Type[] types = asm.GetExportedTypes();
 
 			foreach (Type type in types)
@@ -102,7 +102,7 @@ namespace Lanreren
 			}
 
 			string executingDirectory =
-				Path.GetDirectoryName(Application.ExecutablePath) + @"\modules";
+				Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "modules");
 			string[] moduleFiles = LoadModuleFileList(executingDirectory);
 			foreach (string moduleFile in moduleFiles)
 			{

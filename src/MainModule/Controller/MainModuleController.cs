@@ -160,8 +160,8 @@ namespace Lanreren.MainModule.Controller
         internal OpenedDatabaseInfo CreateNewFile(string name, string path, NewFileTemplate template)
         {
             //Check the path so that, it ends with BackSlash '\'
-            if ( path[path.Length-1] != '\\' )
-                path += '\\';
+            if ( path[path.Length-1] != Path.DirectorySeparatorChar )
+                path += Path.DirectorySeparatorChar;
 
             var dbName = String.Empty;
             switch ( template )

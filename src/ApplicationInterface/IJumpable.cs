@@ -1,0 +1,14 @@
+namespace ApplicationInterface
+{
+	public enum JumpResult
+	{
+		Success,
+		NoDatabaseOpened,
+		TargetNotFound
+	}
+
+	public interface IJumpable
+	{
+		JumpResult JumpTo(ConsoleRowTarget target);
+	}
+}
