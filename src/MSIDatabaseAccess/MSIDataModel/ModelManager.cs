@@ -50,24 +50,28 @@ namespace MSIDatabaseAccess.MSIDataModel
 		/// <returns>The key of this opening.</returns>
 		public string OpenDatabase(string path)
 		{
+			bool isNew = !File.Exists(path);
+			string workingPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".msi");
+			IntPtr handle;
+			try
+			{
+				if (!isNew)
+					File.Copy(path, workingPath);
+				handle = MsiLibrary.OpenDatabase(workingPath, isNew ? MsiLibrary.Create : 0);
+			}
+			catch (IOException ex)
+			{
+				File.Delete(workingPath);
+				throw new IOException(String.Format("Unable to open {0}: {1}", path, ex.Message), ex);
+			}
 			var database = new Database
 			{
 				Key = (++_lastKey).ToString(),
 				Path = path,
-				WorkingPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".msi"),
-				IsModified = !File.Exists(path)
+				WorkingPath = workingPath,
+				Handle = handle,
+				IsModified = isNew
 			};
-			try
-			{
-				if (!database.IsModified)
-					File.Copy(path, database.WorkingPath);
-				database.Handle = MsiLibrary.OpenDatabase(database.WorkingPath, database.IsModified ? MsiLibrary.Create : 0);
-			}
-			catch (IOException ex)
-			{
-				File.Delete(database.WorkingPath);
-				throw new IOException(String.Format("Unable to open {0}: {1}", path, ex.Message), ex);
-			}
 			_databases.Add(database.Key, database);
 			_logger.LogMessage(LoggerMessageType.Action, "Database opened: " + path);
 			return database.Key;

@@ -59,9 +59,11 @@ namespace Lanreren
 		/// <summary>Removes the console from its tab; the next row written brings it back.</summary>
 		public void Close()
 		{
-			if (Parent != null)
+			var tabControl = Parent as TabControl;
+			if (tabControl != null)
 			{
-				Parent.Controls.Remove(this);
+				tabControl.SelectedIndex = 0;
+				tabControl.TabPages.Remove(this);
 			}
 			_proxy.ConsoleClosed();
 			Dispose();

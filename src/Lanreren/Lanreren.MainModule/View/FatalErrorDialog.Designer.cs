@@ -57,7 +57,7 @@ namespace Lanreren.MainModule.View
 			AcceptButton = okButton;
 			AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			ClientSize = new System.Drawing.Size(484, 302);
+			ClientSize = new System.Drawing.Size(484, 90);
 			Controls.Add(messageLabel);
 			Controls.Add(detailsTextBox);
 			Controls.Add(detailsButton);

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using Lanreren.Properties;
 
@@ -26,6 +27,7 @@ namespace Lanreren.MainModule.View
 		private void DetailsButton_Click(object sender, EventArgs e)
 		{
 			detailsTextBox.Visible = !detailsTextBox.Visible;
+			ClientSize = new Size(ClientSize.Width, detailsTextBox.Visible ? detailsTextBox.Bottom + 12 : detailsTextBox.Top);
 			detailsButton.Text = detailsTextBox.Visible ? Resources.HideDetailsTxt : Resources.ShowDetailsTxt;
 		}
 	}
