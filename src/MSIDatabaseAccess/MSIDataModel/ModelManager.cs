@@ -31,6 +31,9 @@ namespace MSIDatabaseAccess.MSIDataModel
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
+		/// <summary>Raised with PropertyChanged for IsModified: Mono's data bindings listen to this one.</summary>
+		public event EventHandler IsModifiedChanged;
+
 		public string CurrentDatabaseKey
 		{
 			get { return _current == null ? String.Empty : _current.Key; }
@@ -80,7 +83,7 @@ namespace MSIDatabaseAccess.MSIDataModel
 		public void SwitchDatabase(string key)
 		{
 			_current = _databases[key];
-			OnPropertyChanged("IsModified");
+			OnIsModifiedChanged();
 		}
 
 		/// <summary>Closes the database; when it was current, another open one becomes current.</summary>
@@ -94,7 +97,7 @@ namespace MSIDatabaseAccess.MSIDataModel
 			if (database == _current)
 			{
 				_current = _databases.Values.FirstOrDefault();
-				OnPropertyChanged("IsModified");
+				OnIsModifiedChanged();
 			}
 		}
 
@@ -146,12 +149,13 @@ namespace MSIDatabaseAccess.MSIDataModel
 			File.Copy(_current.WorkingPath, path, true);
 			_current.IsModified = false;
 			_logger.LogMessage(LoggerMessageType.Action, "Database saved: " + path);
-			OnPropertyChanged("IsModified");
+			OnIsModifiedChanged();
 		}
 
-		private void OnPropertyChanged(string propertyName)
+		private void OnIsModifiedChanged()
 		{
-			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("IsModified"));
+			IsModifiedChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		private class Database

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 
@@ -36,22 +35,13 @@ namespace MSIDatabaseAccess.MSIDataModel
 		private static extern bool libmsi_query_execute(IntPtr query, IntPtr record, ref IntPtr error);
 
 		[DllImport(Msi)]
-		private static extern IntPtr libmsi_query_fetch(IntPtr query, ref IntPtr error);
-
-		[DllImport(Msi)]
 		private static extern bool libmsi_query_close(IntPtr query, ref IntPtr error);
-
-		[DllImport(Msi)]
-		private static extern IntPtr libmsi_record_get_string(IntPtr record, uint field);
 
 		[DllImport(GObject)]
 		private static extern void g_object_unref(IntPtr instance);
 
 		[DllImport(GLib)]
 		private static extern void g_error_free(IntPtr error);
-
-		[DllImport(GLib)]
-		private static extern void g_free(IntPtr memory);
 
 		/// <summary>Opens the database at path; its commits write to the same path.</summary>
 		internal static IntPtr OpenDatabase(string path, uint flags)
@@ -70,38 +60,12 @@ namespace MSIDatabaseAccess.MSIDataModel
 
 		internal static void Execute(IntPtr database, string sql)
 		{
-			Select(database, sql, false);
-		}
-
-		/// <summary>Runs a query and returns the first field of every row it gives.</summary>
-		internal static List<string> Select(IntPtr database, string sql)
-		{
-			return Select(database, sql, true);
-		}
-
-		internal static void Release(IntPtr instance)
-		{
-			g_object_unref(instance);
-		}
-
-		private static List<string> Select(IntPtr database, string sql, bool fetch)
-		{
-			var values = new List<string>();
 			var error = IntPtr.Zero;
 			IntPtr query = libmsi_query_new(database, sql, ref error);
 			Check(query != IntPtr.Zero, error, "invalid query: " + sql);
 			try
 			{
 				Check(libmsi_query_execute(query, IntPtr.Zero, ref error), error, "query failed: " + sql);
-				IntPtr record;
-				while (fetch && (record = libmsi_query_fetch(query, ref error)) != IntPtr.Zero)
-				{
-					IntPtr text = libmsi_record_get_string(record, 1);
-					values.Add(Marshal.PtrToStringAnsi(text));
-					g_free(text);
-					g_object_unref(record);
-				}
-				Check(error == IntPtr.Zero, error, "query failed: " + sql);
 				libmsi_query_close(query, ref error);
 				Check(error == IntPtr.Zero, error, "query failed: " + sql);
 			}
@@ -109,7 +73,11 @@ namespace MSIDatabaseAccess.MSIDataModel
 			{
 				g_object_unref(query);
 			}
-			return values;
+		}
+
+		internal static void Release(IntPtr instance)
+		{
+			g_object_unref(instance);
 		}
 
 		/// <summary>Throws, with the library's message when it gave one, unless success.</summary>

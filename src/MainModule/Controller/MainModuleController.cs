@@ -328,6 +328,7 @@ namespace Lanreren.MainModule.Controller
                 _displayedModule.SaveData();
             }
             _model.SaveDatabase();
+            _mainModuleView.Text = String.Format(Resources.MainModuleTitle, Resources.ApplicationTitle, CurrentDatabase.FileName);
             _statusBar.SetActionText(Resources.DatabaseSavedTxt);
         }
 
