@@ -266,7 +266,7 @@ namespace Lanreren.MainModule.Controller
                     var result = 
                         MessageBox.Show(
                            String.Format(Resources.UnsavedModificationInfo, CurrentDatabase.FileName),
-                            String.Format(Resources.SaveChangesQuestion, CurrentDatabase.FilePath + CurrentDatabase.FileName),
+                            String.Format(Resources.SaveChangesQuestion, Path.Combine(CurrentDatabase.FilePath, CurrentDatabase.FileName)),
                             MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                     switch (result)
                     {
@@ -355,7 +355,7 @@ namespace Lanreren.MainModule.Controller
                 _openedDatabasesList.Remove(CurrentDatabase.DatabaseKey);
                 _openedDatabasesList.Add(saveAsInfo.DatabaseKey, saveAsInfo);
                 _statusBar.SetActionText(String.Format(Resources.StatusBarFileSavedAs,
-                    CurrentDatabase.FilePath + '\\' + CurrentDatabase.FileName));
+                    Path.Combine(CurrentDatabase.FilePath, CurrentDatabase.FileName)));
                 _mainModuleView.Text = String.Format(Resources.MainModuleTitle, Resources.ApplicationTitle,CurrentDatabase.FileName);
                 LoadDisplayedModule();
             }
@@ -376,7 +376,7 @@ namespace Lanreren.MainModule.Controller
 
                 _model.SwitchDatabase(databaseKey);
                 _statusBar.SetActionText(String.Format(Resources.StatusBarFileSwitched,
-                    CurrentDatabase.FilePath + CurrentDatabase.FileName));
+                    Path.Combine(CurrentDatabase.FilePath, CurrentDatabase.FileName)));
                 _mainModuleView.Text = String.Format(Resources.MainModuleTitle, Resources.ApplicationTitle, CurrentDatabase.FileName);
                 if (_model.IsModified)
                     _mainModuleView.Text += " *";
