@@ -61,7 +61,7 @@ namespace Lanreren
             {
                 try
                 {
-                    Instance._file = XDocument.Load( configurationFilePath );
+                    using ( var stream = File.OpenRead( configurationFilePath ) ) Instance._file = XDocument.Load( stream );
                 }
                 catch ( Exception )
                 {
