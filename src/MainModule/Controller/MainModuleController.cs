@@ -130,8 +130,6 @@ namespace Lanreren.MainModule.Controller
                     _displayedModule = null;
                     return false;
                 }
-
-                _mainModuleView.SetActiveModuleMenuButton(_displayedModule.FileName);
             }
             catch (Exception ex)
             {
@@ -146,6 +144,7 @@ namespace Lanreren.MainModule.Controller
             }
             _displayedModule.GetModuleUI().Show();
             _displayedModule.GetModuleUI().Focus();
+            _mainModuleView.SetActiveModuleMenuButton(_displayedModule.FileName);
             if  (_displayedModule.GetToolStrip() != null)
                 _displayedModule.GetToolStrip().Visible = true;
             return true;
@@ -394,7 +393,7 @@ namespace Lanreren.MainModule.Controller
         {
             Application.DoEvents();
             if (_displayedModule != null
-                && _displayedModule.FileName == toModule )
+                && _displayedModule.FileName == toModule && _displayedModule.GetModuleUI().Visible )
                 return true;
 
             _mainModuleView.SuspendLayout();
