@@ -86,7 +86,6 @@ namespace Lanreren.MainModule.View
 			// saveToolStripMenuItem
 			// 
 			saveToolStripMenuItem.Name = "saveToolStripMenuItem";
-			saveToolStripMenuItem.ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S;
 			saveToolStripMenuItem.Text = "&Save";
 			saveToolStripMenuItem.Click += new System.EventHandler(SaveToolStripMenuItem_Click);
 			// 
