@@ -296,6 +296,9 @@ namespace Lanreren.Tests
 		[Fact]
 		public void ModuleConfigurationSetsWhichModulesAreActiveAndTheirOrder()
 		{
+			Open("start.msi");
+			var shown = ModuleButtons[1];
+			_program.Run(() => shown.PerformClick());
 			var configured = _program.OnForm(form => form is ModuleConfigurationDialog, form =>
 			{
 				var grid = ProgramFixture.Find<DataGridView>(form, "moduleGridView");
@@ -313,6 +316,10 @@ namespace Lanreren.Tests
 			Assert.Equal(new[] { "A.dll", "C.dll" }, ModuleButtons.Select(button => button.ModuleId));
 			Assert.Equal(new[] { 0, 1, 2 }, new[] { "A.dll", "B.dll", "C.dll" }.Select(ModuleManager.GetModuleOrder));
 			Assert.False(ModuleManager.IsModuleActive("B.dll"));
+			var first = ModuleButtons[0];
+			_program.Run(() => first.PerformClick());
+			Assert.True(_program.Run(() => ModuleManager.GetModule("A.dll").GetModuleUI().Visible));
+			CloseAll();
 		}
 
 		[Theory]
