@@ -68,7 +68,7 @@ namespace Lanreren
 				return null;
 			}
 			var sourceType = source.GetType();
-			if (sourceType.IsPrimitive)
+			if (sourceType.IsValueType)
 			{
 				return source;
 			}
@@ -98,7 +98,7 @@ namespace Lanreren
 				}
 				return target;
 			}
-			return null;
+			throw new NotSupportedException("A configuration value of type " + sourceType + " cannot be kept.");
 		}
 
 		internal void SetGlobal(string name, object value)

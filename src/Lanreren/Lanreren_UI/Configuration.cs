@@ -156,6 +156,10 @@ namespace Lanreren
         {
             if ( !_initialized)
                 return;
+            // module configurations that nobody asked for stay as they were read
+            List<XElement> unloadedElements = _configurationElement.Elements( ModuleConfigurationTagName )
+                .Where( xElement => xElement.Attribute( ModuleConfigurationNameAttributeName ) != null
+                                    && _cache[xElement.Attribute( ModuleConfigurationNameAttributeName ).Value] == null ).ToList();
             _configurationElement.RemoveNodes();
             SaveGlobalConfig();
             _configurationElement.Add( _globalConfigElement );
@@ -168,6 +172,7 @@ namespace Lanreren
                     _configurationElement.Add( configurationXElement );
                 }
             }
+            _configurationElement.Add( unloadedElements );
 
             string configurationFilePath = String.Format( "{0}\\Lanreren\\{1}"
                 , Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData )
@@ -232,7 +237,7 @@ namespace Lanreren
         public List<ModuleConfiguration> GetAllModuleConfigurations()
         {
             List<ModuleConfiguration> configurations = new List<ModuleConfiguration>();
-            foreach ( string moduleName in _cache.Keys )
+            foreach ( string moduleName in _cache.Keys.ToList() )
             {
                 configurations.Add( GetModuleConfiguration( moduleName ) );
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -99,6 +100,13 @@ namespace Lanreren
 				case "System.String":
 					return primitiveElement.Value;
 				default:
+					// other value types (decimal, DateTime, enums...) of any loaded assembly
+					var type = AppDomain.CurrentDomain.GetAssemblies()
+						.Select(assembly => assembly.GetType(typeAttribute.Value)).FirstOrDefault(found => found != null);
+					if (type != null)
+					{
+						return TypeDescriptor.GetConverter(type).ConvertFromString(primitiveElement.Value);
+					}
 					break;
 			}
 			return null;

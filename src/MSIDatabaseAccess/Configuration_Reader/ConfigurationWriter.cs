@@ -27,7 +27,7 @@ namespace Lanreren
 			{
 				return CreateNullElement(elementType);
 			}
-			if (elementType.IsPrimitive)
+			if (elementType.IsValueType)
 			{
 				return CreatePrimitiveElement(value);
 			}
