@@ -162,6 +162,9 @@ namespace Lanreren.MainModule.Controller
             if ( path[path.Length-1] != Path.DirectorySeparatorChar )
                 path += Path.DirectorySeparatorChar;
 
+            if (!UnloadModule())
+                return null;
+
             var dbName = String.Empty;
             switch ( template )
             {
@@ -188,8 +191,7 @@ namespace Lanreren.MainModule.Controller
 
             if (_displayedModule != null)
             {
-                _displayedModule.LoadModule();
-                _displayedModule.GetModuleUI().Show();
+                LoadDisplayedModule();
             }
             return CurrentDatabase;
         }
@@ -202,7 +204,8 @@ namespace Lanreren.MainModule.Controller
             if (!filePath.ToLower().EndsWith(".msi"))
                 throw new FileLoadException(Resources.InvalidFileTypeErr);
 
-            UnloadModule();
+            if (!UnloadModule())
+                return null;
 
             ShowLoadingMessage(Resources.OpeningDatabaseTxt);
             try
@@ -284,7 +287,8 @@ namespace Lanreren.MainModule.Controller
                 // Close the current database
                 if (_displayedModule != null)
                 {
-                    UnloadModule();
+                    if (!UnloadModule())
+                        return false;
                 }
                 if ( save )
                     _model.SaveDatabase();
@@ -324,7 +328,8 @@ namespace Lanreren.MainModule.Controller
             if (_displayedModule != null)
             {
                 Application.DoEvents();
-                _displayedModule.SaveData();
+                if (_displayedModule.SaveData() != SaveState.Saved)
+                    return;
             }
             _model.SaveDatabase();
             _mainModuleView.Text = String.Format(Resources.MainModuleTitle, Resources.ApplicationTitle, CurrentDatabase.FileName);
@@ -342,7 +347,8 @@ namespace Lanreren.MainModule.Controller
 
             try
             {
-                UnloadModule();
+                if (!UnloadModule())
+                    return;
 
                 _model.SaveAs(fileNameAndPath);
 
@@ -371,7 +377,8 @@ namespace Lanreren.MainModule.Controller
             _mainModuleView.SuspendLayout();
             try
             {
-                UnloadModule();
+                if (!UnloadModule())
+                    return;
 
                 _model.SwitchDatabase(databaseKey);
                 _statusBar.SetActionText(String.Format(Resources.StatusBarFileSwitched,

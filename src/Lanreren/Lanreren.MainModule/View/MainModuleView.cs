@@ -89,8 +89,13 @@ namespace Lanreren.MainModule.View
 			}
 		}
 
+		/// <summary>Lists the database in the Window menu; none when the displayed module kept it from opening.</summary>
 		private void AddDatabaseMenuItem(OpenedDatabaseInfo databaseInfo)
 		{
+			if (databaseInfo == null)
+			{
+				return;
+			}
 			var item = new ToolStripMenuModuleItem(databaseInfo);
 			item.Click += (sender, e) => _controller.ChangeDatabase(item.DatabaseInfo.DatabaseKey);
 			windowToolStripMenuItem.DropDownItems.Add(item);
