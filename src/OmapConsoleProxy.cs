@@ -123,20 +123,21 @@ namespace Lanreren
         /// as yet no console with this name, new one will be created.</summary>
         public void Write(List<string> row)
         {
+            if (row == null || row.Count != _consoleColumns.Count)
+            {
+                throw new ArgumentOutOfRangeException("row", 
+                    "Cannot write row to console with different column count.");
+            }
+            
+            // not under the lock: it waits for the main thread, which may be waiting for the lock
+            if (!_consoleDisplayed)
+            {
+                InitConsole();
+            }
+            
             lock(this)
             {
-                if (row == null || row.Count != _consoleColumns.Count)
-                {
-                    throw new ArgumentOutOfRangeException("row", 
-                        "Cannot write row to console with different column count.");
-                }
-                
                 _dataRows.Add(_dataRows.Count, row);
-                
-                if (!_consoleDisplayed)
-                {
-                    InitConsole();
-                }
                 
                 _console.RowAdded();
             }
@@ -155,14 +156,23 @@ namespace Lanreren
         /// the row.</param>
         public void Write(List<string> row, ConsoleRowTarget target)
         {
-            Write(row);
-            _dataRowTargets.Add(_dataRows.Count - 1, target);
+            // shown before the lock, as in Write(row)
+            if (!_consoleDisplayed)
+            {
+                InitConsole();
+            }
+            
+            // the row and its target are added under one lock: another writer's row cannot come between
+            lock(this)
+            {
+                Write(row);
+                _dataRowTargets.Add(_dataRows.Count - 1, target);
+            }
         }
         
         public void Write(string value, ConsoleRowTarget target)
         {
-            Write(new List<string> { value });
-            _dataRowTargets.Add(_dataRows.Count - 1, target);
+            Write(new List<string> { value }, target);
         }
 
         /// <summary>Clears all information from the console.</summary>
@@ -182,27 +192,37 @@ namespace Lanreren
         
         internal void LoadCellValue(DataGridViewCellValueEventArgs cell)
         {
-            if (!_dataRows.ContainsKey(cell.RowIndex) || cell.ColumnIndex < 0 || cell.ColumnIndex >= _consoleColumns.Count)
+            lock(this)
             {
-                return;
+                if (!_dataRows.ContainsKey(cell.RowIndex) || cell.ColumnIndex < 0 || cell.ColumnIndex >= _consoleColumns.Count)
+                {
+                    return;
+                }
+                cell.Value = _dataRows[cell.RowIndex][cell.ColumnIndex];
             }
-            cell.Value = _dataRows[cell.RowIndex][cell.ColumnIndex];
         }
         
         internal void JumpFromCell(DataGridViewCellEventArgs cell)
         {
-            if (!_dataRowTargets.ContainsKey(cell.RowIndex) || _dataRowTargets[cell.RowIndex] == null)
+            ConsoleRowTarget target;
+            lock(this)
             {
-                return;
+                if (!_dataRowTargets.TryGetValue(cell.RowIndex, out target) || target == null)
+                {
+                    return;
+                }
             }
             
-            MainModuleController.Instance.JumpTo(_dataRowTargets[cell.RowIndex]);
+            MainModuleController.Instance.JumpTo(target);
         }
         
         internal void ConsoleClosed()
         {
-            _dataRowTargets.Clear();
-            _dataRows.Clear();
+            lock(this)
+            {
+                _dataRowTargets.Clear();
+                _dataRows.Clear();
+            }
             
             _consoleDisplayed = false;
             _console = null;            
