@@ -83,6 +83,7 @@ namespace Lanreren.MainModule.View.CustomControls
         public ModuleButton AddButton(string moduleId, string text)
         {
             var button = new ModuleButton(this);
+            button.ModuleId = moduleId;
             button.Text = text;
             button.Height = ButtonHeight;
             button.Dock = DockStyle.Top;
