@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using ApplicationInterface;
 using Xunit;
 
 namespace Lanreren.Tests
@@ -23,6 +25,22 @@ namespace Lanreren.Tests
 			Assert.Equal(new List<int> { 3, 4 }, ReadBack(new List<int> { 3, 4 }));
 			Assert.Equal(order, ReadBack(order));
 			Assert.Equal(active, ReadBack(active));
+			Assert.Equal(1.5m, ReadBack(1.5m));
+			Assert.Equal(new DateTime(2026, 12, 11, 9, 42, 45), ReadBack(new DateTime(2026, 12, 11, 9, 42, 45)));
+			Assert.Equal(LoggerMessageType.Error, ReadBack(LoggerMessageType.Error));
+			Assert.Equal(new List<int?> { 1, null }, ReadBack(new List<int?> { 1, null }));
+		}
+
+		[Fact]
+		public void ModuleConfigurationKeepsValueTypesAndRefusesOtherClasses()
+		{
+			var configuration = new ModuleConfiguration(new XElement("Module"), new Dictionary<string, object>());
+
+			configuration.Set("level", LoggerMessageType.Error);
+
+			Assert.Equal(LoggerMessageType.Error, configuration.Get("level"));
+			Assert.Equal(LoggerMessageType.Error, new ModuleConfiguration(configuration.FlushCache(), new Dictionary<string, object>()).Get("level"));
+			Assert.Throws<NotSupportedException>(() => configuration.Set("other", new object()));
 		}
 
 		[Theory]

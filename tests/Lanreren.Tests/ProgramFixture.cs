@@ -22,7 +22,8 @@ namespace Lanreren.Tests
 {
 	/// <summary>Starts Lanreren once, through its Main, on a thread of its own. The test output folder
 	/// stands for the program's folder: modules/ holds three copies of the sample module, and
-	/// conf.xml (in a folder of the tests' own) orders them B, A, C with C inactive. The command line
+	/// conf.xml (in a folder of the tests' own) orders them B, A, C with C inactive, and keeps the
+	/// configuration of a module that is no longer there. The command line
 	/// names start.msi, which exists, and missing.msi, which does not.</summary>
 	public class ProgramFixture : IDisposable
 	{
@@ -46,7 +47,8 @@ namespace Lanreren.Tests
 			var order = new Dictionary<string, int> { { "B.dll", 0 }, { "A.dll", 1 }, { "C.dll", 2 } };
 			var active = new Dictionary<string, bool> { { "C.dll", false } };
 			new XDocument(new XElement("Configuration", new XElement("Module", new XAttribute("name", "ModuleManager"),
-				Named(order, "ModulesOrder"), Named(active, "ModulesActive")))).Save(ConfigurationFile);
+				Named(order, "ModulesOrder"), Named(active, "ModulesActive")),
+				new XElement("Module", new XAttribute("name", "Old.dll"), Named("kept", "note")))).Save(ConfigurationFile);
 
 			var programFolder = AppDomain.CurrentDomain.BaseDirectory;
 			Directory.CreateDirectory(Path.Combine(programFolder, "modules"));

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using ApplicationInterface;
@@ -212,6 +214,50 @@ namespace Lanreren.Tests
 			Assert.Empty(WindowItems);
 		}
 
+		/// <summary>A module whose data cannot be saved.</summary>
+		private class UnsavedModule : SampleModule.SampleModule
+		{
+			public UnsavedModule()
+				: base(null)
+			{
+			}
+
+			public override SaveState SaveData()
+			{
+				return SaveState.NotSaved;
+			}
+		}
+
+		[Fact]
+		public void ADisplayedModuleThatCannotSaveKeepsItsDatabaseOpenAndCurrent()
+		{
+			Open("start.msi");
+			Open("other.msi");
+			var displayed = typeof(MainModuleController).GetField("_displayedModule", BindingFlags.NonPublic | BindingFlags.Instance);
+			var module = _program.Run(() => displayed.GetValue(Controller));
+			_program.Run(() => displayed.SetValue(Controller, new UnsavedModule()));
+
+			_program.Run(() => _program.MenuItem("windowToolStripMenuItem").DropDownItems[0].PerformClick());
+			_program.Click("closeToolStripMenuItem");
+			var refused = _program.OnForm(form => form is NewFileDialog, form =>
+			{
+				ProgramFixture.Find<TextBox>(form, "folderTextBox").Text = _program.Folder;
+				ProgramFixture.Find<TextBox>(form, "nameTextBox").Text = "refused";
+				ProgramFixture.Find<Button>(form, "okButton").PerformClick();
+				form.Close();
+			});
+			_program.Click("newToolStripMenuItem");
+			refused.Wait();
+			Open("kept.msi");
+			_program.Click("saveToolStripMenuItem");
+
+			Assert.Equal("Lanreren - other.msi", Title);
+			Assert.Equal(new[] { "start.msi", "other.msi" }, WindowItems);
+			Assert.NotEqual(Resources.DatabaseSavedTxt, Status);
+			_program.Run(() => displayed.SetValue(Controller, module));
+			CloseAll();
+		}
+
 		[Fact]
 		public void ConsolesShowTheirRowsAndComeBackAfterTheirTabIsClosed()
 		{
@@ -248,6 +294,13 @@ namespace Lanreren.Tests
 			var shown = _program.Run(() => ModuleManager.GetModuleList(true).Single(module => module.GetModuleUI().Visible));
 			Assert.Contains(_program.Run(() => shown.GetModuleUI().Controls.Cast<Control>().Select(label => label.Text).ToList()),
 				text => text.EndsWith("Property / ProductName"));
+			_program.Run(() => Task.WaitAll(Enumerable.Range(0, 2).Select(thread => Task.Run(() =>
+			{
+				for (var row = 0; row < 1000; row++)
+				{
+					console.Write("row", target);
+				}
+			})).ToArray()));
 		}
 
 		[Fact]
@@ -271,6 +324,11 @@ namespace Lanreren.Tests
 
 			Assert.True(_program.Run(() => second.GetModuleUI().Visible && second.GetToolStrip().Visible && buttons[1].IsSelected));
 			Assert.False(_program.Run(() => first.GetModuleUI().Visible || first.GetToolStrip().Visible || buttons[0].IsSelected));
+			var bar = _program.Run(() => ProgramFixture.Find<ModuleBar>(_program.View, "moduleBar"));
+			var added = _program.Run(() => bar.AddButton("A.dll", "Sample module"));
+			_program.Run(() => bar.SelectButton("A.dll"));
+			Assert.True(_program.Run(() => added.IsSelected));
+			_program.Run(() => added.Dispose());
 		}
 
 		[Fact]
@@ -432,6 +490,9 @@ namespace Lanreren.Tests
 			var active = (Dictionary<string, bool>)ConfigurationReader.CreateObject(
 				modules.Elements().Single(item => (string)item.Attribute("name") == "ModulesActive"));
 			Assert.False(active["B.dll"]);
+			var untouched = configuration.Elements("Module").Single(module => (string)module.Attribute("name") == "Old.dll");
+			Assert.Equal("kept", ConfigurationReader.CreateObject(untouched.Elements().Single()));
+			Assert.Contains(Configuration.Instance.GetAllModuleConfigurations(), module => (string)module.Get("note") == "kept");
 			var log = File.ReadAllLines(_program.LogFile);
 			Assert.Contains(log, line => line.EndsWith("Lanreren loading up..."));
 			Assert.Equal("Closing log...", log.Last());
