@@ -1,6 +1,3 @@
-using ApplicationInterface;
-using Lanreren.MainModule.GUI;
-
 namespace Lanreren.MainModule.Controller
 {
     public enum NewFileTemplate
