@@ -30,7 +30,7 @@ namespace Lanreren
             //log files are stored in \AppData\Local\Lanreren folder ...
             string path
                 = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData)
-                  + @"\Sumsie";
+                  + @"\Lanreren";
 
             //... if not existing, create the directory
             if (!Directory.Exists(path)) Directory.CreateDirectory(path);

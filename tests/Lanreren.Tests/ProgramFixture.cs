@@ -42,7 +42,7 @@ namespace Lanreren.Tests
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
 			var configurationFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Lanreren";
 			ConfigurationFile = configurationFolder + "\\conf.xml";
-			LogFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Sumsie\\log.txt";
+			LogFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Lanreren\\log.txt";
 			Directory.CreateDirectory(configurationFolder);
 			var order = new Dictionary<string, int> { { "B.dll", 0 }, { "A.dll", 1 }, { "C.dll", 2 } };
 			var active = new Dictionary<string, bool> { { "C.dll", false } };
