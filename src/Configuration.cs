@@ -51,7 +51,7 @@ namespace Lanreren
             {
                 Directory.CreateDirectory( userDir );
             }
-            string configurationFilePath = String.Format( "{0}\\{1}", userDir, "conf.xml" );
+            string configurationFilePath = String.Format( "{0}\\{1}", userDir, ApplicationConstants.ConfigurationFileName );
             if ( !File.Exists( configurationFilePath ) )
             {
                 Instance._file = new XDocument( new XDeclaration( "1.0", "utf-8", "yes" ),
@@ -93,8 +93,8 @@ namespace Lanreren
 
             var xElements =
                 _configurationElement.Elements()
-                                     .Where( xElement => xElement.Name == ModuleConfigurationTagName && xElement.Attribute( "name" ) != null )
-                                     .Select( xElement => xElement.Attribute( "name" ).Value );
+                                     .Where( xElement => xElement.Name == ModuleConfigurationTagName && xElement.Attribute( ModuleConfigurationNameAttributeName ) != null )
+                                     .Select( xElement => xElement.Attribute( ModuleConfigurationNameAttributeName ).Value );
             foreach ( var configurationName in xElements )
             {
                 this._cache.Add( configurationName, null );
@@ -176,7 +176,7 @@ namespace Lanreren
 
             string configurationFilePath = String.Format( "{0}\\Lanreren\\{1}"
                 , Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData )
-                , "conf.xml" );
+                , ApplicationConstants.ConfigurationFileName );
 
             if ( File.Exists( configurationFilePath ) )
             {

@@ -39,15 +39,15 @@ namespace Lanreren
 				Configuration.Instance.CreateModuleConfiguration(MainModuleConfigurationName);
 			if (!_mainModuleConfiguration.ExistsGlobal(ApplicationLogFileTagName))
 			{
-				_mainModuleConfiguration.SetGlobal(ApplicationLogFileTagName, "log.txt");
+				_mainModuleConfiguration.SetGlobal(ApplicationLogFileTagName, ApplicationConstants.DefaultLogFileName);
 			}
 			if (!_mainModuleConfiguration.ExistsGlobal(ErrorLogFileTagName))
 			{
-				_mainModuleConfiguration.SetGlobal(ErrorLogFileTagName, "errorlog.txt");
+				_mainModuleConfiguration.SetGlobal(ErrorLogFileTagName, ApplicationConstants.DefaultErrorLogFileName);
 			}
 			if (!_mainModuleConfiguration.ExistsGlobal(LogLevelTagName))
 			{
-				_mainModuleConfiguration.SetGlobal(LogLevelTagName, "MinorEvent");
+				_mainModuleConfiguration.SetGlobal(LogLevelTagName, ApplicationConstants.DefaultLogLevel);
 			}
 		}
 
@@ -57,19 +57,19 @@ namespace Lanreren
 			try
 			{
 				System.Windows.Forms.Application.CurrentCulture = string.IsNullOrEmpty(currentLanguage) ?
-					new System.Globalization.CultureInfo("en-US") :
+					new System.Globalization.CultureInfo(ApplicationConstants.DefaultLanguage) :
 					new System.Globalization.CultureInfo(currentLanguage);
 			}
 			catch (Exception)
 			{
-				System.Windows.Forms.Application.CurrentCulture = new System.Globalization.CultureInfo("en-US");
-				_mainModuleConfiguration.SetGlobal(ApplicationLanguageName, "en-US");
+				System.Windows.Forms.Application.CurrentCulture = new System.Globalization.CultureInfo(ApplicationConstants.DefaultLanguage);
+				_mainModuleConfiguration.SetGlobal(ApplicationLanguageName, ApplicationConstants.DefaultLanguage);
 			}
 			System.Windows.Threading.Dispatcher.CurrentDispatcher.Thread.CurrentUICulture =
 				System.Windows.Forms.Application.CurrentCulture;
 			if (string.IsNullOrEmpty(currentLanguage))
 			{
-				_mainModuleConfiguration.SetGlobal(ApplicationLanguageName, "en-US");
+				_mainModuleConfiguration.SetGlobal(ApplicationLanguageName, ApplicationConstants.DefaultLanguage);
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace Lanreren
 				InternalDatabase.Init(
 					Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "Resources", "internal_database.dat"),
 					logger);
-				Logger.LogMessage(LoggerMessageType.Debug, @"Internal database loaded from file Resources\internal_database.dat.");
+				Logger.LogMessage(LoggerMessageType.Debug, "Internal database loaded from file " + ApplicationConstants.InternalDatabaseFileName + ".");
 			}
 			catch (Exception httpEx)
 			{

@@ -102,7 +102,7 @@ namespace Lanreren
 			}
 
 			string executingDirectory =
-				Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "modules");
+				Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), ApplicationConstants.ModuleDirectoryName);
 			string[] moduleFiles = LoadModuleFileList(executingDirectory);
 			foreach (string moduleFile in moduleFiles)
 			{

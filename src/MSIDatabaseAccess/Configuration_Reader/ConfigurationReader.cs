@@ -198,7 +198,7 @@ namespace Lanreren
 				{
 					return null;
 				}
-				var value = pairItem.Element("Value");
+				var value = pairItem.Element(DictionaryValueTagName);
 				if (value == null)
 				{
 					return null;
