@@ -97,12 +97,12 @@ namespace Lanreren
 			Logger.LogMessage(LoggerMessageType.Debug, "New exception handler set.");
 
 			//Service container that will be used by model manager
-			ILogger dlogger = new LoggerProxy();
+			ILogger modelLogger = new LoggerProxy();
 			//Model manager configuration
-			var modelProxyConfiguration = Configuration.Instance.ExistModuleConfiguration(ModelManagerConfigurationName) ?
+			var modelManagerConfiguration = Configuration.Instance.ExistModuleConfiguration(ModelManagerConfigurationName) ?
 				Configuration.Instance.GetModuleConfiguration(ModelManagerConfigurationName) :
 				Configuration.Instance.CreateModuleConfiguration(ModelManagerConfigurationName);
-			var serviceContainer = new LanrerenServiceContainer(null, dlogger, modelProxyConfiguration);
+			var serviceContainer = new LanrerenServiceContainer(null, modelLogger, modelManagerConfiguration);
 			ModelManager.Init(serviceContainer);
 			Logger.LogMessage(LoggerMessageType.Debug, "Module manager initialized.");
 
@@ -116,10 +116,10 @@ namespace Lanreren
 					logger);
 				Logger.LogMessage(LoggerMessageType.Debug, "Internal database loaded from file " + ApplicationConstants.InternalDatabaseFileName + ".");
 			}
-			catch (Exception httpEx)
+			catch (Exception exception)
 			{
-				Logger.LogMessage(LoggerMessageType.Debug, "Internal database reading error: " + httpEx.Message);
-				MessageBox.Show(httpEx.Message, "Internal database reading error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				Logger.LogMessage(LoggerMessageType.Debug, "Internal database reading error: " + exception.Message);
+				MessageBox.Show(exception.Message, "Internal database reading error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 
 			//Module manager initialization

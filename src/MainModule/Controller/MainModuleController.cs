@@ -25,7 +25,7 @@ namespace Lanreren.MainModule.Controller
         private MainModuleView _mainModuleView;
         private ModuleBase _displayedModule;
         private ModelManager _model;
-        internal ModuleConfiguration MainModulConfiguration;
+        internal ModuleConfiguration MainModuleConfiguration;
 
         public IStatusBarManager StatusBarManager
         {
@@ -53,13 +53,13 @@ namespace Lanreren.MainModule.Controller
 
         public void Init(ModuleConfiguration configuration)
         {
-            MainModulConfiguration = configuration;
+            MainModuleConfiguration = configuration;
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
             //Create Main Module window
-            _mainModuleView = new MainModuleView(this, MainModulConfiguration);
+            _mainModuleView = new MainModuleView(this, MainModuleConfiguration);
             _mainModuleView.Text = Resources.ApplicationTitle;
             CreateMainModuleConsole();
             _model = ModelManager.Instance;
@@ -158,30 +158,30 @@ namespace Lanreren.MainModule.Controller
 
         internal OpenedDatabaseInfo CreateNewFile(string name, string path, NewFileTemplate template)
         {
-            //Check the path so that, it ends with BackSlash '\'
+            //Check the path so that, it ends with the directory separator
             if ( path[path.Length-1] != Path.DirectorySeparatorChar )
                 path += Path.DirectorySeparatorChar;
 
             if (!UnloadModule())
                 return null;
 
-            var dbName = String.Empty;
+            var databaseKey = String.Empty;
             switch ( template )
             {
                 case NewFileTemplate.Empty :
-                    dbName = _model.OpenDatabase(path + name);
+                    databaseKey = _model.OpenDatabase(path + name);
                     break;
                 case NewFileTemplate.Schema :
                     _model.WriteMsiSampleToFile(MsiSample.WindowsInstaller3_1Database, path, name);
-                    dbName = _model.OpenDatabase(path + name);
+                    databaseKey = _model.OpenDatabase(path + name);
                     break;
                 case NewFileTemplate.UISample :
                     _model.WriteMsiSampleToFile(MsiSample.LoadFromNetModuleSample, path, name);
-                    dbName = _model.OpenDatabase(path + name);
+                    databaseKey = _model.OpenDatabase(path + name);
                     break;
             }
-            _model.SwitchDatabase(dbName);
-            _openedDatabasesList.Add(dbName, new OpenedDatabaseInfo(name, path, dbName));
+            _model.SwitchDatabase(databaseKey);
+            _openedDatabasesList.Add(databaseKey, new OpenedDatabaseInfo(name, path, databaseKey));
 
             _mainModuleView.Text = String.Format(Resources.MainModuleTitle, Resources.ApplicationTitle, CurrentDatabase.FileName);
             if (_model.IsModified)
@@ -212,9 +212,9 @@ namespace Lanreren.MainModule.Controller
             {
                 var fileDirectory = Path.GetDirectoryName(filePath);
                 var fileName = Path.GetFileName(filePath);
-                var dbName = _model.OpenDatabase(filePath);
-                _model.SwitchDatabase(dbName);
-                _openedDatabasesList.Add(dbName, new OpenedDatabaseInfo(fileName, fileDirectory, dbName));
+                var databaseKey = _model.OpenDatabase(filePath);
+                _model.SwitchDatabase(databaseKey);
+                _openedDatabasesList.Add(databaseKey, new OpenedDatabaseInfo(fileName, fileDirectory, databaseKey));
 
                 _mainModuleView.Text = String.Format(Resources.MainModuleTitle, Resources.ApplicationTitle, CurrentDatabase.FileName);
                 _statusBar.SetActionText(String.Format(Resources.StatusBarFileOpened,
@@ -262,7 +262,7 @@ namespace Lanreren.MainModule.Controller
             _mainModuleView.SuspendLayout();
             try
             {
-                string dbName = CurrentDatabase.DatabaseKey;
+                string databaseKey = CurrentDatabase.DatabaseKey;
                 if (_model.IsModified)
                 {
                     var result = 
@@ -294,10 +294,10 @@ namespace Lanreren.MainModule.Controller
                     _model.SaveDatabase();
                 _statusBar.SetActionText(String.Format(Resources.StatusBarFileClosed,
                    CurrentDatabase.FileName));
-                _model.CloseDatabase(dbName);
+                _model.CloseDatabase(databaseKey);
 
 
-                _openedDatabasesList.Remove(dbName);
+                _openedDatabasesList.Remove(databaseKey);
 
                 if(_openedDatabasesList.Count > 0 && reopenCurrentModule != false)
                 {
@@ -428,7 +428,7 @@ namespace Lanreren.MainModule.Controller
                 if (!CloseFile(false))
                     return false;
             }
-            Instance.MainModulConfiguration.SetGlobal("loglevel",Logger.LogLevel.ToString());
+            Instance.MainModuleConfiguration.SetGlobal("loglevel",Logger.LogLevel.ToString());
             Configuration.Instance.Dispose();
             Logger.Close();
             return true;
