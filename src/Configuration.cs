@@ -21,8 +21,7 @@ namespace Lanreren
         {
             get
             {
-                Configuration configuration = ConfigurationInitializer.Instance;
-                return configuration;
+                return ConfigurationInitializer.Instance;
             }
         }
 
@@ -196,7 +195,7 @@ namespace Lanreren
             }
             catch ( Exception )
             {
-                System.Windows.Forms.MessageBox.Show( String.Format("Unable to save configuration."), "Save error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                System.Windows.Forms.MessageBox.Show( "Unable to save configuration.", "Save error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 
             }
         }

@@ -299,7 +299,7 @@ namespace Lanreren.MainModule.Controller
 
                 _openedDatabasesList.Remove(databaseKey);
 
-                if(_openedDatabasesList.Count > 0 && reopenCurrentModule != false)
+                if(_openedDatabasesList.Count > 0 && reopenCurrentModule)
                 {
                     // Load remaining database in the list
                     _mainModuleView.Text = String.Format(Resources.MainModuleTitle, Resources.ApplicationTitle,
@@ -428,7 +428,7 @@ namespace Lanreren.MainModule.Controller
                 if (!CloseFile(false))
                     return false;
             }
-            Instance.MainModuleConfiguration.SetGlobal("loglevel",Logger.LogLevel.ToString());
+            MainModuleConfiguration.SetGlobal("loglevel",Logger.LogLevel.ToString());
             Configuration.Instance.Dispose();
             Logger.Close();
             return true;
