@@ -123,24 +123,7 @@ namespace Lanreren
         /// as yet no console with this name, new one will be created.</summary>
         public void Write(List<string> row)
         {
-            if (row == null || row.Count != _consoleColumns.Count)
-            {
-                throw new ArgumentOutOfRangeException("row", 
-                    "Cannot write row to console with different column count.");
-            }
-            
-            // not under the lock: it waits for the main thread, which may be waiting for the lock
-            if (!_consoleDisplayed)
-            {
-                InitConsole();
-            }
-            
-            lock(this)
-            {
-                _dataRows.Add(_dataRows.Count, row);
-                
-                _console.RowAdded();
-            }
+            Write(row, null);
         }
 
         public void Write(string value)
@@ -156,7 +139,13 @@ namespace Lanreren
         /// the row.</param>
         public void Write(List<string> row, ConsoleRowTarget target)
         {
-            // shown before the lock, as in Write(row)
+            if (row == null || row.Count != _consoleColumns.Count)
+            {
+                throw new ArgumentOutOfRangeException("row", 
+                    "Cannot write row to console with different column count.");
+            }
+            
+            // not under the lock: it waits for the main thread, which may be waiting for the lock
             if (!_consoleDisplayed)
             {
                 InitConsole();
@@ -165,8 +154,10 @@ namespace Lanreren
             // the row and its target are added under one lock: another writer's row cannot come between
             lock(this)
             {
-                Write(row);
+                _dataRows.Add(_dataRows.Count, row);
                 _dataRowTargets.Add(_dataRows.Count - 1, target);
+                
+                _console.RowAdded();
             }
         }
         
