@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 using ApplicationInterface;
 using Xunit;
@@ -29,6 +30,25 @@ namespace Lanreren.Tests
 			Assert.Equal(new DateTime(2026, 12, 11, 9, 42, 45), ReadBack(new DateTime(2026, 12, 11, 9, 42, 45)));
 			Assert.Equal(LoggerMessageType.Error, ReadBack(LoggerMessageType.Error));
 			Assert.Equal(new List<int?> { 1, null }, ReadBack(new List<int?> { 1, null }));
+			Assert.Equal(new List<object> { 1, "a" }, ReadBack(new List<object> { 1, "a" }));
+		}
+
+		[Fact]
+		public void NumbersWrittenInOneCultureReadBackInAnother()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				var numbers = new object[] { 1.5, 2.5f, 3.5m };
+				var elements = Array.ConvertAll(numbers, number => ConfigurationWriter.CreateElement(number, number.GetType()));
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				Assert.Equal(numbers, Array.ConvertAll(elements, ConfigurationReader.CreateObject));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -85,14 +86,14 @@ namespace Lanreren
 					break;
 				case "System.Double":
 					double doubleValue;
-					if (double.TryParse(primitiveElement.Value, out doubleValue))
+					if (double.TryParse(primitiveElement.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
 					{
 						return doubleValue;
 					}
 					break;
 				case "System.Single":
 					float floatValue;
-					if (float.TryParse(primitiveElement.Value, out floatValue))
+					if (float.TryParse(primitiveElement.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue))
 					{
 						return floatValue;
 					}
@@ -105,7 +106,7 @@ namespace Lanreren
 						.Select(assembly => assembly.GetType(typeAttribute.Value)).FirstOrDefault(found => found != null);
 					if (type != null)
 					{
-						return TypeDescriptor.GetConverter(type).ConvertFromString(primitiveElement.Value);
+						return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(primitiveElement.Value);
 					}
 					break;
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -27,6 +28,8 @@ namespace Lanreren
 			{
 				return CreateNullElement(elementType);
 			}
+			// the value's own type chooses, not the declared one (an item type of object or an interface)
+			elementType = value.GetType();
 			if (elementType.IsValueType)
 			{
 				return CreatePrimitiveElement(value);
@@ -65,7 +68,7 @@ namespace Lanreren
 				ElementTagName,
 				new XAttribute(KindAttributeName, PrimitiveKindValue),
 				new XAttribute(TypeAttributeName, value.GetType()),
-				new XElement(PrimitiveTagName, value.ToString()));
+				new XElement(PrimitiveTagName, Convert.ToString(value, CultureInfo.InvariantCulture)));
 		}
 
 		private static XElement CreateArrayElement(object value)
