@@ -33,9 +33,10 @@ namespace Lanreren
 				return;
 			}
 			var text = "";
-			if (SourceName != null)
+			var sourceName = GetSourceName(source);
+			if (sourceName != "")
 			{
-				text += "|" + GetSourceName(source) + "| ";
+				text += "|" + sourceName + "| ";
 			}
 			text += message;
 			Logger.LogMessage(messageType, text);

@@ -464,6 +464,9 @@ namespace Lanreren.Tests
 				ProgramFixture.Find<Button>(form, "okButton").PerformClick();
 			});
 			var dropped = _program.Answer(DialogResult.No);
+			var child = new LoggerProxy().GetLogger();
+			child.SourceName = "Checks";
+			child.LogMessage(LoggerMessageType.Error, "Child message");
 
 			_program.Run(() =>
 			{
@@ -495,6 +498,7 @@ namespace Lanreren.Tests
 			Assert.Contains(Configuration.Instance.GetAllModuleConfigurations(), module => (string)module.Get("note") == "kept");
 			var log = File.ReadAllLines(_program.LogFile);
 			Assert.Contains(log, line => line.EndsWith("Lanreren loading up..."));
+			Assert.Contains(log, line => line.EndsWith("|Checks| Child message"));
 			Assert.Equal("Closing log...", log.Last());
 		}
 	}
