@@ -154,6 +154,11 @@ namespace Lanreren
             // the row and its target are added under one lock: another writer's row cannot come between
             lock(this)
             {
+                // the console was closed after the check above: the row goes with the rows it cleared
+                if (_console == null)
+                {
+                    return;
+                }
                 _dataRows.Add(_dataRows.Count, row);
                 _dataRowTargets.Add(_dataRows.Count - 1, target);
                 
@@ -213,10 +218,9 @@ namespace Lanreren
             {
                 _dataRowTargets.Clear();
                 _dataRows.Clear();
+                _consoleDisplayed = false;
+                _console = null;
             }
-            
-            _consoleDisplayed = false;
-            _console = null;            
             
             if (_disposed)
             {

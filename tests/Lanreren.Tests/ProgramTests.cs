@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -272,7 +273,23 @@ namespace Lanreren.Tests
 			Assert.Equal(new[] { "Property" }, ConsoleRows("Checks"));
 			Assert.IsType<ArgumentOutOfRangeException>(Error(() => console.Write("one column")));
 
-			_program.Run(() => ((Console)ProgramFixture.Find<TabControl>(_program.View, "consoleTabControl").TabPages["Checks"]).Close());
+			// a worker's row waits at the proxy's lock while the user closes the console
+			Exception written = null;
+			var writer = new Thread(() => written = Record.Exception(() => console.Write(new List<string> { "Raced", "closed" })));
+			_program.Run(() =>
+			{
+				lock (console)
+				{
+					writer.Start();
+					while (writer.ThreadState != ThreadState.WaitSleepJoin)
+					{
+						Thread.Sleep(1);
+					}
+					((Console)ProgramFixture.Find<TabControl>(_program.View, "consoleTabControl").TabPages["Checks"]).Close();
+				}
+			});
+			writer.Join();
+			Assert.Null(written);
 			Assert.False(_program.Run(() => ProgramFixture.Find<TabControl>(_program.View, "consoleTabControl").TabPages.ContainsKey("Checks")));
 			_program.Run(() => console.Write(new List<string> { "Dialog", "second" }));
 			Assert.Equal(new[] { "Dialog" }, ConsoleRows("Checks"));
