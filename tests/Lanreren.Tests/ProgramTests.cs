@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -345,6 +346,18 @@ namespace Lanreren.Tests
 			var added = _program.Run(() => bar.AddButton("A.dll", "Sample module"));
 			_program.Run(() => bar.SelectButton("A.dll"));
 			Assert.True(_program.Run(() => added.IsSelected));
+			// a repaint of the lower half paints there what a repaint of the whole button paints
+			var onPaint = typeof(ModuleBar.ModuleButton).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance);
+			Func<Rectangle, Color> painted = clip => _program.Run(() =>
+			{
+				using (var bitmap = new Bitmap(added.Width, added.Height))
+				using (var graphics = Graphics.FromImage(bitmap))
+				{
+					onPaint.Invoke(added, new object[] { new PaintEventArgs(graphics, clip) });
+					return bitmap.GetPixel(2, added.Height / 2 + 1);
+				}
+			});
+			Assert.Equal(painted(added.ClientRectangle), painted(new Rectangle(0, added.Height / 2, added.Width, added.Height / 2)));
 			_program.Run(() => added.Dispose());
 		}
 
@@ -389,6 +402,7 @@ namespace Lanreren.Tests
 			configured.Wait();
 
 			Assert.Equal(new[] { "A.dll", "C.dll" }, ModuleButtons.Select(button => button.ModuleId));
+			Assert.True(_program.Run(() => shown.IsDisposed));
 			Assert.Equal(new[] { 0, 1, 2 }, new[] { "A.dll", "B.dll", "C.dll" }.Select(ModuleManager.GetModuleOrder));
 			Assert.False(ModuleManager.IsModuleActive("B.dll"));
 			var first = ModuleButtons[0];

@@ -253,6 +253,7 @@ namespace Lanreren.MainModule.View.CustomControls
                 }
                 components.Remove(moduleButton);
                 this.Controls.Remove(moduleButton);
+                moduleButton.Dispose();
                 guiHolder.Controls.Remove(ModuleManager.GetModule(moduleButton.ModuleId).GetModuleUI());
             }
         }
@@ -269,9 +270,10 @@ namespace Lanreren.MainModule.View.CustomControls
         protected override void OnPaintBackground(PaintEventArgs e)
         {
             // Draw a linear gradient background
-            Rectangle rBack = e.ClipRectangle;
+            Rectangle rBack = ClientRectangle;
             Brush b = new LinearGradientBrush(rBack, Color.White, this.BackColor, 225f);
             e.Graphics.FillRectangle(b, rBack);
+            b.Dispose();
         }
 
         /*!
@@ -390,7 +392,7 @@ namespace Lanreren.MainModule.View.CustomControls
              */
             protected override void OnPaint(PaintEventArgs pe)
             {
-                Rectangle b = pe.ClipRectangle;
+                Rectangle b = ClientRectangle;
                 Pen greyPen = new Pen(Color.DarkGray);
                 Brush aBrush;
 
@@ -445,15 +447,23 @@ namespace Lanreren.MainModule.View.CustomControls
                 {
                     Image image = Image;
                     if (!Enabled)
-                        image = MakeGrayscale(new Bitmap(Image));
+                        using (var copy = new Bitmap(Image))
+                            image = MakeGrayscale(copy);
                     pe.Graphics.DrawImage(image, (Padding.Left + 18) - (Image.Width / 2), (Height / 2) - (Image.Height / 2), Image.Width, Image.Height);
+                    if (image != Image)
+                        image.Dispose();
                 }
 
                 // Draw module button text
                 int left = Padding.Left + 36 + 5;
                 PointF aPoint = new PointF(left, (Height / 2 - (int)Font.Size / 2 - 3));
                 Pen fontPen = new Pen(ForeColor);
-                pe.Graphics.DrawString(Text, Font, fontPen.Brush, aPoint);
+                Brush fontBrush = fontPen.Brush;
+                pe.Graphics.DrawString(Text, Font, fontBrush, aPoint);
+                fontBrush.Dispose();
+                fontPen.Dispose();
+                greyPen.Dispose();
+                aBrush.Dispose();
             }
             /*!
              @name  OnClick
@@ -512,11 +522,17 @@ namespace Lanreren.MainModule.View.CustomControls
 
                 //draw the original image on the new image
                 //using the grayscale color matrix
-                g.DrawImage(original, new Rectangle(0, 0, original.Width, original.Height), 
-                    0, 0, original.Width, original.Height,GraphicsUnit.Pixel, attributes);
-               
-                //dispose the Graphics object
-                g.Dispose();
+                try
+                {
+                    g.DrawImage(original, new Rectangle(0, 0, original.Width, original.Height), 
+                        0, 0, original.Width, original.Height,GraphicsUnit.Pixel, attributes);
+                }
+                finally
+                {
+                    //dispose the Graphics object and the image attributes
+                    g.Dispose();
+                    attributes.Dispose();
+                }
 
 
                 return newBitmap;
